@@ -87,11 +87,10 @@ namespace Ixlelin.Framework.Util
 
     public static class ZZGeneral
     {
-        /// <summary>appSettings DbName, resolved against the application's base folder.</summary>
-        public static string DbName()
-        {
-            return Path.Combine(AppDomain.CurrentDomain.BaseDirectory, ConfigurationManager.AppSettings["DbName"] ?? "");
-        }
+        /// <summary>appSettings DbName, resolved against the application's base folder; read once.</summary>
+        private static readonly string _DbName = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, ConfigurationManager.AppSettings["DbName"] ?? "");
+
+        public static string DbName() { return _DbName; }
 
         public static string XRequest(string cName)
         {
