@@ -65,6 +65,14 @@ namespace Security.Tests
             return HttpUtility.HtmlDecode(oMatch.Groups[1].Success ? oMatch.Groups[1].Value : oMatch.Groups[2].Value);
         }
 
+        /// <summary>Whether the form field cName can be typed in.</summary>
+        public static bool Editable(string cPage, string cName)
+        {
+            Match oMatch = Regex.Match(cPage, "<(input|textarea)[^>]*name=\"" + cName + "\"[^>]*>");
+            Assert.True(oMatch.Success, cName + " not in page");
+            return !oMatch.Value.Contains("readonly");
+        }
+
         public static string Shown(string cPage) { return Field(cPage, "Txt_PNTCDTM_PN_T_CODE"); }
     }
 }
