@@ -71,11 +71,7 @@ namespace Ixlelin.UserPanel
                                 _XEventArgs.Data["LOOKUP_DATA"] = _UID02212CV.ZZLookup;
                                 _XEventArgs.Data["LOOKUP_COLUMN_NAME"] = "PN_T_CODE";
 								_UID02212CV.ZZPanels["UID02212C", "lookup"] = _UID02212CV.ZZLookup;
-								// With no column chosen, the lookup searches PN_T_CODE, but the
-								// stored "column" panel value is the lookup text itself, not a
-								// column name. ACTIVETAB later restores that value into
-								// ZZWebOption.
-								_UID02212CV.ZZPanels["UID02212C", "column"] = _UID02212CV.ZZLookup;
+								_UID02212CV.ZZPanels["UID02212C", "column"] = _UID02212CV.ZZWebOption;
                         }
 			}
 			else if (cDefined_Code == "PICKUP")

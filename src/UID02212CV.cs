@@ -382,17 +382,17 @@ namespace Ixlelin.UserPanel
             AComponent oAComponent;
             foreach (VContexts objXml in oZZCDF.ZZCDFS)
             {
-                // A date type makes a date box, code L makes a check box, code N makes a float
+                // A date type makes a date box, type L makes a check box, type N makes a float
                 // box, and anything else falls back to a text box.
                 if (objXml.getValue("CDF_TP_CODE") == "D")
                 {
                     oAComponent = new WebDateBox();
                 }
-                else if (objXml.getValue("CDF_CODE") == "L")
+                else if (objXml.getValue("CDF_TP_CODE") == "L")
                 {
                     oAComponent = new WebCheckBox();
                 }
-                else if (objXml.getValue("CDF_CODE") == "N")
+                else if (objXml.getValue("CDF_TP_CODE") == "N")
                 {
                     oAComponent = new WebFloatBox();
                 }

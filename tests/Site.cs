@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using System.IO;
 using System.Text.RegularExpressions;
 using System.Web;
@@ -65,12 +67,20 @@ namespace Security.Tests
             return HttpUtility.HtmlDecode(oMatch.Groups[1].Success ? oMatch.Groups[1].Value : oMatch.Groups[2].Value);
         }
 
-        /// <summary>Whether the form field cName can be typed in.</summary>
-        public static bool Editable(string cPage, string cName)
+        /// <summary>The tag of the form field cName.</summary>
+        public static string Tag(string cPage, string cName)
         {
-            Match oMatch = Regex.Match(cPage, "<(input|textarea)[^>]*name=\"" + cName + "\"[^>]*>");
+            Match oMatch = Regex.Match(cPage, "<(input|textarea|select)[^>]*name=\"" + cName + "\"[^>]*>");
             Assert.True(oMatch.Success, cName + " not in page");
-            return !oMatch.Value.Contains("readonly");
+            return oMatch.Value;
+        }
+
+        public static bool Editable(string cPage, string cName) { return !Tag(cPage, cName).Contains("readonly"); }
+
+        /// <summary>The rows of the list, and the PK_DATA of each.</summary>
+        public static List<string> ListRows(string cPage)
+        {
+            return Regex.Matches(cPage, "RETRIEVE:PICKUP','VIEW','([^']*)'").Cast<Match>().Select(m => m.Groups[1].Value).ToList();
         }
 
         public static string Shown(string cPage) { return Field(cPage, "Txt_PNTCDTM_PN_T_CODE"); }
