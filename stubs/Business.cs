@@ -141,12 +141,15 @@ namespace Ixlelin.Framework.Business
 
     public class ZZCOLUMN
     {
+        private Dictionary<string, List<string>> _KeyColumns = new Dictionary<string, List<string>>();
+
         public StreamContext Trans { get; set; }
         public bool PK_COLUMN_BIT { get; set; }
 
         public void getDefault(string cTable, string cColumn)
         {
-            PK_COLUMN_BIT = Trans.KeyColumns(cTable).Contains(cColumn);
+            if (!_KeyColumns.ContainsKey(cTable)) _KeyColumns[cTable] = Trans.KeyColumns(cTable);
+            PK_COLUMN_BIT = _KeyColumns[cTable].Contains(cColumn);
         }
     }
 
@@ -163,21 +166,19 @@ namespace Ixlelin.Framework.Business
         private List<string> _Where = new List<string>();
         private List<object> _Parameters = new List<object>();
 
-        public ZZQLite(string cSQL) { _SQL = cSQL; }
+        public ZZQLite(string cSQL)
+        {
+            _SQL = cSQL;
+            Match oMatch = Regex.Match(_SQL, @"SELECT\s+(.*?)\s+FROM\s", RegexOptions.IgnoreCase | RegexOptions.Singleline);
+            AttributeMappings = oMatch.Groups[1].Value.Split(',').Select(c => c.Trim().Split('.')).Where(c => c.Length == 2)
+                .Select(c => new AttributeMapping { TableName = c[0], ColumnName = c[1], Name = c[1] }).ToList();
+        }
 
         public int Restrict { get; set; }
         public SQLStatement SQLStatement { get; private set; }
 
         /// <summary>The TABLE.COLUMN items of the select list.</summary>
-        public List<AttributeMapping> AttributeMappings
-        {
-            get
-            {
-                Match oMatch = Regex.Match(_SQL, @"SELECT\s+(.*?)\s+FROM\s", RegexOptions.IgnoreCase | RegexOptions.Singleline);
-                return oMatch.Groups[1].Value.Split(',').Select(c => c.Trim().Split('.')).Where(c => c.Length == 2)
-                    .Select(c => new AttributeMapping { TableName = c[0], ColumnName = c[1], Name = c[1] }).ToList();
-            }
-        }
+        public List<AttributeMapping> AttributeMappings { get; private set; }
 
         private string Like(string cColumn, string cText)
         {

@@ -26,7 +26,7 @@ namespace Dot.StreamObject
 
     public static class ZZTrace
     {
-        public static bool IXLELIN_DEBUG_LOG = Environment.GetEnvironmentVariable("IXLELIN_DEBUG_LOG") == "YES";
+        public static bool IXLELIN_DEBUG_LOG;
 
         public static void Debug(string cFile, string cText)
         {
@@ -329,27 +329,15 @@ namespace Dot.StreamObject
         /// <summary>Updates the row with the entity's primary key, or inserts it.</summary>
         public void SaveChanges(EntityObject oEntity)
         {
-            Type oType = oEntity.GetType();
-            var lstMappings = Mappings(oType);
-            List<object> lstParameters = lstMappings.Select(m => m.Key.GetValue(oEntity)).ToList();
-            List<string> lstColumns = lstMappings.Select(m => Condition.Column(m.Value.ColumnName)).ToList();
+            var lstMappings = Mappings(oEntity.GetType());
+            string cTable = Table(oEntity.GetType());
             List<object> lstKeys = new List<object>();
-            string cKeyWhere = KeyWhere(oEntity, lstKeys);
-            bool bExists = QueryArrays("SELECT 1 FROM " + Table(oType) + cKeyWhere, lstKeys, 1).Count > 0;
-            string cSQL;
-            if (bExists)
-            {
-                cSQL = "UPDATE " + Table(oType) + " SET " + string.Join(", ", lstColumns.Select((c, i) => c + " = @p" + i));
-                lstKeys.Clear();
-                lstKeys.AddRange(lstParameters);
-                cSQL += KeyWhere(oEntity, lstKeys);
-                lstParameters = lstKeys;
-            }
-            else
-            {
-                cSQL = "INSERT INTO " + Table(oType) + " (" + string.Join(", ", lstColumns) + ") VALUES ("
-                    + string.Join(", ", lstColumns.Select((c, i) => "@p" + i)) + ")";
-            }
+            bool bExists = QueryArrays("SELECT 1 FROM " + cTable + KeyWhere(oEntity, lstKeys), lstKeys, 1).Count > 0;
+            List<string> lstColumns = lstMappings.Select(m => Condition.Column(m.Value.ColumnName)).ToList();
+            List<object> lstParameters = lstMappings.Select(m => m.Key.GetValue(oEntity)).ToList();
+            string cSQL = bExists
+                ? "UPDATE " + cTable + " SET " + string.Join(", ", lstColumns.Select((c, i) => c + " = @p" + i)) + KeyWhere(oEntity, lstParameters)
+                : "INSERT INTO " + cTable + " (" + string.Join(", ", lstColumns) + ") VALUES (" + string.Join(", ", lstColumns.Select((c, i) => "@p" + i)) + ")";
             Run(cSQL, lstParameters, c => c.ExecuteNonQuery());
             oEntity.Verified = true;
         }
