@@ -141,15 +141,12 @@ namespace Ixlelin.Framework.Business
 
     public class ZZCOLUMN
     {
-        private Dictionary<string, List<string>> _KeyColumns = new Dictionary<string, List<string>>();
-
         public StreamContext Trans { get; set; }
         public bool PK_COLUMN_BIT { get; set; }
 
         public void getDefault(string cTable, string cColumn)
         {
-            if (!_KeyColumns.ContainsKey(cTable)) _KeyColumns[cTable] = Trans.KeyColumns(cTable);
-            PK_COLUMN_BIT = _KeyColumns[cTable].Contains(cColumn);
+            PK_COLUMN_BIT = Trans.KeyColumns(cTable).Contains(cColumn);
         }
     }
 

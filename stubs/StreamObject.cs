@@ -128,6 +128,7 @@ namespace Dot.StreamObject
         private string _DbName;
         private SqliteConnection _Connection;
         private SqliteTransaction _Transaction;
+        private Dictionary<string, List<string>> _KeyColumns = new Dictionary<string, List<string>>();
 
         public StreamContext(string cDbName) { _DbName = cDbName; }
 
@@ -237,10 +238,13 @@ namespace Dot.StreamObject
             });
         }
 
+        /// <summary>The primary key columns of a table, read once per context.</summary>
         public List<string> KeyColumns(string cTable)
         {
-            return Query("PRAGMA table_info(" + Condition.Column(cTable) + ")")
-                .Where(r => r.getInteger("pk") > 0).OrderBy(r => r.getInteger("pk")).Select(r => r["name"]).ToList();
+            if (!_KeyColumns.ContainsKey(cTable))
+                _KeyColumns[cTable] = Query("PRAGMA table_info(" + Condition.Column(cTable) + ")")
+                    .Where(r => r.getInteger("pk") > 0).OrderBy(r => r.getInteger("pk")).Select(r => r["name"]).ToList();
+            return _KeyColumns[cTable];
         }
 
         #endregion
