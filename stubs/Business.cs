@@ -57,22 +57,30 @@ namespace Ixlelin.Framework.Business
 
         public void DataAccessRight()
         {
-            ACCESS_AUTH = Trans.Query("SELECT * FROM ZZDATA_AUTH WHERE LOGON_ID = @p0 AND TABLE_NAME = @p1", ZZLOGON_ID, TABLE_NAME)
+            ACCESS_AUTH = TableAuth();
+        }
+
+        // The codes of ZZDATA_AUTH for ZZLOGON_ID and the TABLE_NAME set now.
+        VContexts TableAuth()
+        {
+            return Trans.Query("SELECT * FROM ZZDATA_AUTH WHERE LOGON_ID = @p0 AND TABLE_NAME = @p1", ZZLOGON_ID, TABLE_NAME)
                 .FirstOrDefault() ?? new VContexts();
         }
 
-        public void AccessCondition(Condition objCondition)
+        static void Limit(Condition objCondition, VContexts oAuth)
         {
             for (int i = 1; i <= 6; i++)
             {
-                string cCode = ACCESS_AUTH.getValue("SECURITY_CODE" + i);
+                string cCode = oAuth.getValue("SECURITY_CODE" + i);
                 if (cCode != "") objCondition.Equals("ZSECURITY_CODE" + i, cCode);
             }
         }
 
-        public void UpdateCondition(Condition objCondition) { AccessCondition(objCondition); }
+        public void AccessCondition(Condition objCondition) { Limit(objCondition, TableAuth()); }
 
-        public void DeleteCondition(Condition objCondition) { AccessCondition(objCondition); }
+        public void UpdateCondition(Condition objCondition) { Limit(objCondition, ACCESS_AUTH); }
+
+        public void DeleteCondition(Condition objCondition) { Limit(objCondition, ACCESS_AUTH); }
     }
 
     public class ZZSetting

@@ -64,8 +64,7 @@ namespace Security.Tests
         [Fact]
         public void AddStoresTheTCodeWithAuditAndSecurityStamps()
         {
-            Fresh("INSERT INTO ZZDATA_AUTH (LOGON_ID, TABLE_NAME, SECURITY_CODE1, SECURITY_RIGHT) VALUES ('admin', 'PNTCDTM', 'A', 7);"
-                + "UPDATE PNNCDTM SET ZSECURITY_CODE1 = 'A';");
+            Fresh("INSERT INTO ZZDATA_AUTH (LOGON_ID, TABLE_NAME, SECURITY_CODE1, SECURITY_RIGHT) VALUES ('admin', 'PNTCDTM', 'A', 7);");
             string cPage = Page(ADD + "Txt_PNTCDTM_PN_T_CODE=T400&Txt_PNTCDTM_PN_T_NAME01=Pump&Txt_PNTCDTM_PN_T_TRIG=FLOW&Txt_PNTCDTM_PN_T_EXPIRY=12&Txt_PNTCDTM_PN_T_RMKS=Basement");
             Assert.Equal("T400", Shown(cPage));
             Assert.Equal("VIEW", Field(cPage, "ZZVIEW_STATUS_CODE"));
@@ -166,11 +165,13 @@ namespace Security.Tests
         public void DataAuthLimitsWhatAUserReadsEditsAndDeletes()
         {
             Fresh("INSERT INTO ZZDATA_AUTH (LOGON_ID, TABLE_NAME, SECURITY_CODE1) VALUES ('admin', 'PNTCDTM', 'A');"
-                + "UPDATE PNNCDTM SET ZSECURITY_CODE1 = 'A'; UPDATE PNTCDTM SET ZSECURITY_CODE1 = 'A' WHERE PN_T_CODE = 'T200';");
+                + "UPDATE PNTCDTM SET ZSECURITY_CODE1 = 'A' WHERE PN_T_CODE = 'T200';");
             Assert.Equal("T200", Shown(Page(DEMO + "ZZEventArgs=RETRIEVE:FIRST")));
             Assert.Contains("PN_T_CODE DataNotFd", Page(DEMO + "ZZEventArgs=UPDATE&Txt_PNTCDTM_PN_T_CODE=T100&Txt_PNTCDTM_PN_T_NAME01=Changed"));
             Assert.Contains("PN_T_CODE DataNotFd", Page(DEMO + "ZZEventArgs=DELETE&Txt_PNTCDTM_PN_T_CODE=T100"));
             Assert.Equal("Gate alarm", Value("SELECT PN_T_NAME01 FROM PNTCDTM WHERE PN_T_CODE = 'T100'"));
+            Page(DEMO + "ZZEventArgs=UPDATE&ZZEventStatus=VIEW&ZZVIEW_STATUS_CODE=UPDATE&Txt_PNTCDTM_PN_T_CODE=T200&Txt_PNTCDTM_PN_T_NAME01=Changed");
+            Assert.Equal("Changed", Value("SELECT PN_T_NAME01 FROM PNTCDTM WHERE PN_T_CODE = 'T200'"));
         }
 
         [Fact]
