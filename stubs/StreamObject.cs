@@ -258,7 +258,7 @@ namespace Dot.StreamObject
                 .Where(m => m.Value != null).ToList();
         }
 
-        private static string Table(Type oType) { return Mappings(oType)[0].Value.TableName; }
+        private static string Table(List<KeyValuePair<PropertyInfo, AttributeMapping>> lstMappings) { return lstMappings[0].Value.TableName; }
 
         private static void Load(EntityObject oEntity, List<KeyValuePair<PropertyInfo, AttributeMapping>> lstMappings, object[] oRow)
         {
@@ -277,16 +277,16 @@ namespace Dot.StreamObject
             oEntity.Verified = true;
         }
 
-        private string Select(Type oType, List<KeyValuePair<PropertyInfo, AttributeMapping>> lstMappings)
+        private string Select(List<KeyValuePair<PropertyInfo, AttributeMapping>> lstMappings)
         {
-            return "SELECT " + string.Join(", ", lstMappings.Select(m => Condition.Column(m.Value.ColumnName))) + " FROM " + Condition.Column(Table(oType));
+            return "SELECT " + string.Join(", ", lstMappings.Select(m => Condition.Column(m.Value.ColumnName))) + " FROM " + Condition.Column(Table(lstMappings));
         }
 
         public List<EntityObject> RetrieveEntitys(CriteriaRetrieve oCriteria)
         {
             var lstMappings = Mappings(oCriteria.EntityType);
             List<object> lstParameters = new List<object>();
-            string cSQL = Select(oCriteria.EntityType, lstMappings) + oCriteria.ToSql(lstParameters);
+            string cSQL = Select(lstMappings) + oCriteria.ToSql(lstParameters);
             List<EntityObject> lstEntitys = new List<EntityObject>();
             foreach (object[] oRow in QueryArrays(cSQL, lstParameters, 0))
             {
@@ -307,11 +307,9 @@ namespace Dot.StreamObject
             return RetrieveEntitys(oCriteria).FirstOrDefault();
         }
 
-        private string KeyWhere(EntityObject oEntity, List<object> lstParameters)
+        private string KeyWhere(EntityObject oEntity, List<KeyValuePair<PropertyInfo, AttributeMapping>> lstMappings, List<object> lstParameters)
         {
-            Type oType = oEntity.GetType();
-            var lstMappings = Mappings(oType);
-            return " WHERE " + string.Join(" AND ", KeyColumns(Table(oType)).Select(k =>
+            return " WHERE " + string.Join(" AND ", KeyColumns(Table(lstMappings)).Select(k =>
             {
                 lstParameters.Add(lstMappings.First(m => m.Value.ColumnName == k).Key.GetValue(oEntity));
                 return k + " = @p" + (lstParameters.Count - 1);
@@ -323,7 +321,7 @@ namespace Dot.StreamObject
         {
             var lstMappings = Mappings(oEntity.GetType());
             List<object> lstParameters = new List<object>();
-            string cSQL = Select(oEntity.GetType(), lstMappings) + KeyWhere(oEntity, lstParameters);
+            string cSQL = Select(lstMappings) + KeyWhere(oEntity, lstMappings, lstParameters);
             List<object[]> lstRows = QueryArrays(cSQL, lstParameters, 1);
             if (lstRows.Count > 0) Load(oEntity, lstMappings, lstRows[0]);
             else oEntity.Verified = false;
@@ -334,23 +332,24 @@ namespace Dot.StreamObject
         public void SaveChanges(EntityObject oEntity)
         {
             var lstMappings = Mappings(oEntity.GetType());
-            string cTable = Table(oEntity.GetType());
+            string cTable = Table(lstMappings);
             List<object> lstKeys = new List<object>();
-            bool bExists = QueryArrays("SELECT 1 FROM " + cTable + KeyWhere(oEntity, lstKeys), lstKeys, 1).Count > 0;
+            bool bExists = QueryArrays("SELECT 1 FROM " + cTable + KeyWhere(oEntity, lstMappings, lstKeys), lstKeys, 1).Count > 0;
             List<string> lstColumns = lstMappings.Select(m => Condition.Column(m.Value.ColumnName)).ToList();
             List<object> lstParameters = lstMappings.Select(m => m.Key.GetValue(oEntity)).ToList();
             string cSQL = bExists
-                ? "UPDATE " + cTable + " SET " + string.Join(", ", lstColumns.Select((c, i) => c + " = @p" + i)) + KeyWhere(oEntity, lstParameters)
+                ? "UPDATE " + cTable + " SET " + string.Join(", ", lstColumns.Select((c, i) => c + " = @p" + i)) + KeyWhere(oEntity, lstMappings, lstParameters)
                 : "INSERT INTO " + cTable + " (" + string.Join(", ", lstColumns) + ") VALUES (" + string.Join(", ", lstColumns.Select((c, i) => "@p" + i)) + ")";
-            Run(cSQL, lstParameters, c => c.ExecuteNonQuery());
+            Execute(cSQL, lstParameters.ToArray());
             oEntity.Verified = true;
         }
 
         public void DeleteEntity(EntityObject oEntity)
         {
+            var lstMappings = Mappings(oEntity.GetType());
             List<object> lstParameters = new List<object>();
-            string cSQL = "DELETE FROM " + Table(oEntity.GetType()) + KeyWhere(oEntity, lstParameters);
-            Run(cSQL, lstParameters, c => c.ExecuteNonQuery());
+            string cSQL = "DELETE FROM " + Table(lstMappings) + KeyWhere(oEntity, lstMappings, lstParameters);
+            Execute(cSQL, lstParameters.ToArray());
         }
 
         #endregion
