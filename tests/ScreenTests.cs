@@ -134,11 +134,11 @@ namespace Security.Tests
             Assert.Equal(iPlaces.OrderBy(i => i), iPlaces);
         }
 
-        static UID02212CE Search(string cLOGON_ID, string cColumn, string cText)
+        static UID02212CE Search(string cLOGON_ID, string cColumn, string cText, int iTop = 10)
         {
             UID02212CM oModel = new UID02212CM { Trans = new StreamContext(ZZGeneral.DbName()), ZZLOGON_ID = cLOGON_ID };
             oModel.Initialize();
-            XEventArgs oArgs = new XEventArgs { Top = 10 };
+            XEventArgs oArgs = new XEventArgs { Top = iTop };
             oArgs.Data["T1"] = "PNTCDTM.PN_NET_CODE";
             oArgs.Data["V1"] = "N1";
             oArgs.Data["T2"] = cColumn;
@@ -154,6 +154,8 @@ namespace Security.Tests
             Assert.Equal(new[] { "T300" }, oResult.Wxf.Rows.Select(r => r["PN_T_CODE"]));
             Assert.Equal(PK_DATA("T300"), oResult.Wxf.Rows[0]["PK_DATA"]);
             Assert.Equal(3, Search("admin", "", "").Wxf.Rows.Count);
+            Execute("INSERT INTO PNTCDTM (PN_NET_CODE, PN_T_CODE) WITH RECURSIVE n(i) AS (SELECT 1 UNION ALL SELECT i + 1 FROM n WHERE i < 12) SELECT 'N1', 'X' || i FROM n;");
+            Assert.Equal(15, Search("admin", "", "", 20).Wxf.Rows.Count);
         }
 
         [Fact]
