@@ -296,7 +296,6 @@ namespace Ixlelin.UserPanel
         {
             _UID02212CV.OnInit(objHttpContext);
             DbName = _UID02212CV.DbName;
-            DbName = _UID02212CV.DbName;
             ZZEventArgs = _UID02212CV.ZZEventArgs;
             ZZVIEW_STATUS_CODE = _UID02212CV.ZZVIEW_STATUS_CODE;
 			_UID02212CM.ZZLOGON_ID = _UID02212CV.ZZLOGON_ID;
