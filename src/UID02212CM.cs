@@ -265,7 +265,6 @@ namespace Ixlelin.UserPanel
                 return _Entity;
             }
 
-            List<UID02212CE> lstUID02212CE = new List<UID02212CE>();
             CriteriaRetrieve _CriteriaRetrieve = new CriteriaRetrieve(typeof(PNTCDTMEntity));
             _CriteriaRetrieve.Top = objEventArgs.Top;
             objCondition = _CriteriaRetrieve.NewCondition();
