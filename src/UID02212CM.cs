@@ -223,8 +223,8 @@ namespace Ixlelin.UserPanel
 
             String _PK_DATA;
 
-            #region Buid Data WXF
-            for (; !_QueryRows.EOF;)
+            #region Build Data WXF
+            while (!_QueryRows.EOF)
             {
                 _PK_DATA = "";
                 _Wxf.AddNew();
