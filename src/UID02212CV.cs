@@ -509,7 +509,6 @@ namespace Ixlelin.UserPanel
             // The screen id caption always shows UID02212C.
             objPNTCDTM_XUID_CODE.Text  ="UID02212C";
             oXForm.AuthObject(objPNTCDTM_XUID_CODE);
-            _Captions.Caption(UID_CODE,"lbl_XUID_CODE");
             // Dependencies are processed and attached only after every control has been added, so
             // they can refer to any of them.
             oXDepend.Process();
